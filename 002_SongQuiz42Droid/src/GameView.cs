@@ -20,23 +20,17 @@ using KpopQuiz.Core.Services;
 using System.Text;
 using System.Linq;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Platform.Droid.Views;
-using MvvmCross.Platform.Converters;
 using MvvmCross.Core.ViewModels;
 using System.Globalization;
 using KpopQuiz.Core.Services.UserInteraction;
-using Java.Text;
 using Android.Gms.Ads;
-using Android.Gms.Ads.Doubleclick;
 using Android.Provider;
 using Android.Util;
 using Android.Runtime;
 using Admob.Droid;
 using Android.Net;
 using Xamarin.InAppBilling;
-using Java.Math;
 using Android.Animation;
-using Java.Util.Concurrent;
 
 
 namespace SongQuiz42.Droid
@@ -222,6 +216,9 @@ namespace SongQuiz42.Droid
                 appInfo.RateThisGame();
 
             };
+
+            dialogMenu.FindViewById<RadioButton>(Resource.Id.radioDefault).Click += RadioDefaultButton_Click;
+            dialogMenu.FindViewById<RadioButton>(Resource.Id.radioSabah).Click += RadioSabahButton_Click;
 
             dialogMenu.CancelEvent += delegate(object cSender, EventArgs cE) { isMenuVisible = false; };
 
@@ -1842,32 +1839,32 @@ namespace SongQuiz42.Droid
 
                 BillingConnection.BillingHandler.OnGetProductsError += (responseCode, ownedItems) =>
                 {
-                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_getproducterror", "id", PackageName));
+                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_getproducterror", "string", PackageName));
                     IsError = true;
                 };
 
                 BillingConnection.BillingHandler.OnInvalidOwnedItemsBundleReturned += (ownedItems) =>
                 {
-                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_returned", "id", PackageName));
+                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_returned", "string", PackageName));
                     IsError = true;
                 };
 
                 BillingConnection.BillingHandler.OnProductPurchasedError += (responseCode, sku) =>
                 {
-                    var error = Resources.GetText(Resources.GetIdentifier("alert_iap_purchaseerror", "id", PackageName));
+                    var error = Resources.GetText(Resources.GetIdentifier("alert_iap_purchaseerror", "string", PackageName));
                     ErrorMessage = string.Format("{0} {1}", error, sku);
                     IsError = true;
                 };
 
                 BillingConnection.BillingHandler.OnPurchaseConsumedError += (responseCode, token) =>
                 {
-                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_consumeerror", "id", PackageName));
+                    ErrorMessage = Resources.GetText(Resources.GetIdentifier("alert_iap_consumeerror", "string", PackageName));
                     IsError = true;
                 };
 
                 BillingConnection.BillingHandler.InAppBillingProcesingError += (message) =>
                 {
-                    var error = Resources.GetText(Resources.GetIdentifier("alert_iap_processingerror", "id", PackageName));
+                    var error = Resources.GetText(Resources.GetIdentifier("alert_iap_processingerror", "string", PackageName));
                     ErrorMessage = string.Format("{0} {1}", error, message);
                     IsError = true;
                 };

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace KpopQuiz.Core.Services
+{
+	public interface IQuestions
+	{
+		List<string> AllQuestions { get; set; }
+	}
+}
