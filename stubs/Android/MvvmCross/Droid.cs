@@ -147,7 +147,7 @@ namespace MvvmCross.Binding.BindingContext
 			var changed = view.GetType ().GetEvent (targetProperty + "Changed");
 			if (changed != null && index < 0) {
 				var listener = new Listener { Changed = () => source.SetValue (viewModel, Convert.ChangeType (target.GetValue (view), source.PropertyType)) };
-				changed.AddEventHandler (view, Delegate.CreateDelegate (changed.EventHandlerType, listener, nameof (Listener.On)));
+				changed.AddEventHandler (view, Delegate.CreateDelegate (changed.EventHandlerType, listener, typeof (Listener).GetMethod (nameof (Listener.On))));
 			}
 		}
 	}
