@@ -16,7 +16,6 @@ using Android.Graphics.Drawables;
 using Android.Locations;
 using Android.OS;
 using Android.Runtime;
-using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
