@@ -71,7 +71,8 @@ namespace Android.OS
 		}
 
 		/// Runs work until nothing is queued and nothing new has come for a moment
-		/// (animations, dialogs and awaited tasks have finished), for at most ten seconds.
+		/// and no background task waits for a thread (animations, dialogs and awaited tasks have finished),
+		/// for at most ten seconds.
 		public void Settle ()
 		{
 			long end = clock.ElapsedMilliseconds + 10000, quietSince = clock.ElapsedMilliseconds;
@@ -81,7 +82,7 @@ namespace Android.OS
 					continue;
 				}
 				lock (queue) {
-					if (queue.Count == 0 && clock.ElapsedMilliseconds - quietSince > 150)
+					if (queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0 && clock.ElapsedMilliseconds - quietSince > 150)
 						return;
 					Monitor.Wait (queue, 10);
 				}
