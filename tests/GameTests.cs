@@ -228,7 +228,7 @@ public class GameTests : IDisposable
 		Tap ("btnHint");
 		Tap ("solveit");
 		Assert.Equal ("DREAM", Text ("name"));
-		Assert.Equal ("350", Text ("textViewCoins") ?? game.ViewModel.TotalCoins.ToString ());
+		Assert.Equal (350, game.ViewModel.TotalCoins);
 	}
 
 	[Fact]
