@@ -147,6 +147,18 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void AfterTheLastLevelTheNextStartOpensLevelOneAgain ()
+	{
+		Saved ("Level=5", "QuestionNo=49");
+		AnswerRight (Launch ());
+		Host.Back ();
+		Assert.Null (Host.TopActivity);
+		var game = Launch ();
+		Assert.Contains ("level1_1_1", Picture ("imageViewPic1"));
+		Assert.All ("DREAM", c => Assert.Contains (c.ToString (), Letters (game).Select (v => v.Text)));
+	}
+
+	[Fact]
 	public void ProgressIsKeptAfterARestart ()
 	{
 		AnswerRight (Launch ());

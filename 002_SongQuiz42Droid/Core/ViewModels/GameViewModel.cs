@@ -78,7 +78,8 @@ namespace KpopQuiz.Core.ViewModels
 
 		public int GetLevelImageCount => LevelAnswers.Count;
 
-		/// The current question (0-based). Past the last one the level is finished and the next start opens the next level.
+		/// The current question (0-based). Past the last one the level is finished and the next start opens the next level,
+		/// or level 1 again after the last level.
 		public int QuestionNo {
 			get { return questionNo; }
 			set {
@@ -87,7 +88,7 @@ namespace KpopQuiz.Core.ViewModels
 					settings.QuestionNoSetting = questionNo;
 					prepareQuestion ();
 				} else {
-					settings.LevelSetting = level + 1;
+					settings.LevelSetting = answers.AllAnswers.ContainsKey (string.Format ("level{0}_1", level + 1)) ? level + 1 : 1;
 					settings.QuestionNoSetting = 0;
 				}
 				RaisePropertyChanged (nameof (QuestionNo));
