@@ -334,6 +334,14 @@ public class GameTests : IDisposable
 		Assert.Equal ("150", Text ("textViewCoins"));
 		Tap ("getCoins");
 		Assert.True (Shown ("btnGetFreeCoins"));
+		Host.Stop ();
+
+		// The time away is counted once, though the start and the coins dialog both look at it.
+		Saved ("Countdown=3000", "StopTimer=" + DateTimeOffset.UtcNow.AddSeconds (-100).UtcTicks);
+		Launch ();
+		Tap ("getCoins");
+		Host.Looper.Pump (1500);
+		Assert.StartsWith ("0d:0h:48m:", Text ("textViewCoinsTimer"));
 	}
 
 	[Fact]

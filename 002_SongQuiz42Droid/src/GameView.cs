@@ -266,6 +266,7 @@ namespace SongQuiz42.Droid
 
                 //Update countdown
                 countdown = settings.CountdownSetting -= (int)spanValue.TotalSeconds;
+                settings.StopTimerSetting = DateTimeOffset.Now;
 
                 //If countdown below 0 give coins
                 if (countdown < 0)
@@ -347,6 +348,7 @@ namespace SongQuiz42.Droid
         private int countdown;
         private void startTimer()
         {
+            stopTimer();
             timer = new BackgroundTimer();
             //Time interval
             timer.Interval = new TimeSpan(0, 0, 1);
@@ -613,6 +615,10 @@ namespace SongQuiz42.Droid
 		protected override void OnStart ()
 		{
 			base.OnStart ();
+            imageViewPic1 = FindViewById<ImageView>(Resource.Id.imageViewPic1);
+            imageViewPic2 = FindViewById<ImageView>(Resource.Id.imageViewPic2);
+            imageViewPic3 = FindViewById<ImageView>(Resource.Id.imageViewPic3);
+            imageViewPic4 = FindViewById<ImageView>(Resource.Id.imageViewPic4);
             ViewModel.PropertyChanged += viewModel_PropertyChanged;
 		}   
 
