@@ -1038,11 +1038,9 @@ namespace SongQuiz42.Droid
           helpers.LoadAllSounds();
         }
 
-            List<TextView> shuffleTVs = textViewList;
+            textViewList.Shuffle();
 
-            shuffleTVs.Shuffle();
-
-            foreach (TextView textView in shuffleTVs)
+            foreach (TextView textView in textViewList)
             {
                 Animation faderbutton = AnimationUtils.LoadAnimation(this, Resource.Animation.faderbutton);
                 faderbutton.StartOffset = textViewList.IndexOf(textView)*150;

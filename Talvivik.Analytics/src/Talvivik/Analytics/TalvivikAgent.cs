@@ -38,10 +38,10 @@ namespace Talvivik.Analytics
 		/// </summary>
 		public static void SetGender (Gender gender)
 		{
-			// The cast goes through int to sbyte. For example, an enum member with value 1 is sent
+			// The cast narrows the enum to sbyte. For example, an enum member with value 1 is sent
 			// as byte 1; a value outside -128..127 would wrap when narrowed in an unchecked
 			// context.
-			SetGender ((sbyte) ((int) gender));
+			SetGender ((sbyte) gender);
 		}
 		
 		/// <summary>
